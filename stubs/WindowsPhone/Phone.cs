@@ -138,13 +138,13 @@ namespace WindowsPhone
                 {
                     var e = new CancelEventArgs();
                     page.BackKeyPress(e);
-                    if (!e.Cancel && !Frame.CanGoBack)
-                    {
-                        Service.RaiseClosing();
-                        return false;
-                    }
                     if (!e.Cancel)
                     {
+                        if (!Frame.CanGoBack)
+                        {
+                            Service.RaiseClosing();
+                            return false;
+                        }
                         Frame.GoBack();
                     }
                 }

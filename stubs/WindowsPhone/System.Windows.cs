@@ -2,7 +2,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Xml.Linq;
 using Microsoft.Phone.Controls;
