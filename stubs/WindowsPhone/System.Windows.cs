@@ -111,7 +111,8 @@ namespace System.Windows
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {
             string buttons = button == MessageBoxButton.OK ? "[OK]" : "[OK] [Cancel]";
-            string answer = Phone.Current.Ask($"MessageBox {caption}: {messageBoxText} {buttons}".Replace(" : ", ": "), "ok", "cancel");
+            string title = caption == "" ? "MessageBox" : "MessageBox " + caption;
+            string answer = Phone.Current.Ask($"{title}: {messageBoxText} {buttons}", "ok", "cancel");
             return answer == "ok" ? MessageBoxResult.OK : MessageBoxResult.Cancel;
         }
     }
