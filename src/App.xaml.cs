@@ -87,6 +87,11 @@ namespace SMSapp
             // rather than kept from memory.
             Messages = Messages.Load();
             MessageDataCollection = Messages.MessageCollection;
+            // The phone may have unloaded the app, so what the pages were working on comes back
+            // from State.
+            CurrentMessage = PhoneApplicationService.Current.State["CurrentMessage"] as MessageDataType;
+            AddNewMessage = (bool)PhoneApplicationService.Current.State["AddNewMessage"];
+            UpdateMessageDataIndex = (int)PhoneApplicationService.Current.State["UpdateMessageDataIndex"];
         }
 
         // 当应用程序变成不活跃时执行. 此时应用程序仍运行
@@ -96,6 +101,10 @@ namespace SMSapp
             // edited.
             Messages.MessageCollection = MessageDataCollection;
             Messages.Save();
+            // Kept for activation, as the phone may unload the app while it is away.
+            PhoneApplicationService.Current.State["CurrentMessage"] = CurrentMessage;
+            PhoneApplicationService.Current.State["AddNewMessage"] = AddNewMessage;
+            PhoneApplicationService.Current.State["UpdateMessageDataIndex"] = UpdateMessageDataIndex;
         }
 
         // 当应用程序关闭时执行 (例如用户点击了返回). 这个事件不会发生在如果应用程序已停用.

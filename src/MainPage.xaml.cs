@@ -18,10 +18,18 @@ namespace SMSapp
 
         private string _mobileNumber; //stores mobile number
 
+        private readonly PhoneNumberChooserTask _phoneNumberChooserTask; //picks the recipient
+
         // 构造函数
         public MainPage()
         {
             InitializeComponent();
+
+            // 初始化手机号码选择器
+            // Made with the page, so a pick still reaches the page that the phone makes again
+            // after unloading the app.
+            _phoneNumberChooserTask = new PhoneNumberChooserTask();
+            _phoneNumberChooserTask.Completed += PhoneNumberChooserTaskCompleted;
         }
 
         /// <summary>
@@ -120,12 +128,7 @@ namespace SMSapp
         //选择接收手机者
         private void ChooseMobileNumber()
         {
-            // 初始化手机号码选择器
-            PhoneNumberChooserTask phoneNumberChooserTask = new PhoneNumberChooserTask();
-            // A new task and handler are made on each selection, so each pick is handled only
-            // once.
-            phoneNumberChooserTask.Completed += PhoneNumberChooserTaskCompleted;
-            phoneNumberChooserTask.Show();
+            _phoneNumberChooserTask.Show();
         }
 
         //手机号码选择器任务完成事件

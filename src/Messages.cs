@@ -28,14 +28,13 @@ namespace SMSapp
             IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
 
             // Create a new file
-            IsolatedStorageFileStream isoStream = isoStore.CreateFile(Filename);
-
-            // XmlSerializer needs the public parameterless constructor and public read-write
-            // properties of this type and of MessageDataType.
-            XmlSerializer serializer = new XmlSerializer(GetType());
-            serializer.Serialize(isoStream, this);
-            isoStream.Close();
-            isoStream.Dispose();
+            using (IsolatedStorageFileStream isoStream = isoStore.CreateFile(Filename))
+            {
+                // XmlSerializer needs the public parameterless constructor and public read-write
+                // properties of this type and of MessageDataType.
+                XmlSerializer serializer = new XmlSerializer(GetType());
+                serializer.Serialize(isoStream, this);
+            }
         }
 
         /// <summary>
@@ -48,14 +47,13 @@ namespace SMSapp
 
             if (isoStore.FileExists(Filename))
             {
-                IsolatedStorageFileStream isoStream = isoStore.OpenFile(Filename, FileMode.Open);
-                var deserializer = new XmlSerializer(typeof(Messages));
+                using (IsolatedStorageFileStream isoStream = isoStore.OpenFile(Filename, FileMode.Open))
+                {
+                    var deserializer = new XmlSerializer(typeof(Messages));
 
-                // The as cast yields null if the deserialized root is not a Messages.
-                bookmarks = deserializer.Deserialize(isoStream) as Messages;
-
-                isoStream.Close();
-                isoStream.Dispose();
+                    // The as cast yields null if the deserialized root is not a Messages.
+                    bookmarks = deserializer.Deserialize(isoStream) as Messages;
+                }
             }
             else
             {

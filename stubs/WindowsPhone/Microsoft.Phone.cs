@@ -24,8 +24,8 @@ namespace Microsoft.Phone.Controls
 
     public class PhoneApplicationFrame : FrameworkElement
     {
-        // The pages visited, the current one on top.
-        private readonly Stack<PhoneApplicationPage> _journal = new Stack<PhoneApplicationPage>();
+        // The pages visited, the current one on top; after an unload only their addresses are known.
+        private readonly Stack<(Uri Source, PhoneApplicationPage Page)> _journal = new Stack<(Uri Source, PhoneApplicationPage Page)>();
 
         public PhoneApplicationFrame()
         {
@@ -36,7 +36,9 @@ namespace Microsoft.Phone.Controls
 
         public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 
-        internal PhoneApplicationPage Page => _journal.Peek();
+        internal PhoneApplicationPage Page => _journal.Peek().Page;
+
+        internal IEnumerable<Uri> Sources => _journal.Select(e => e.Source).Reverse();
 
         internal bool CanGoBack => _journal.Count > 1;
 
@@ -59,7 +61,7 @@ namespace Microsoft.Phone.Controls
                 throw;
             }
             page.NavigationService = new NavigationService(this);
-            _journal.Push(page);
+            _journal.Push((source, page));
             Show(page);
             return true;
         }
@@ -71,7 +73,23 @@ namespace Microsoft.Phone.Controls
                 throw new InvalidOperationException("No page to go back to.");
             }
             _journal.Pop();
+            if (Page == null)
+            {
+                Navigate(_journal.Pop().Source);
+                return;
+            }
             Show(Page);
+        }
+
+        // The frame of an app made again after an unload: the current page is made anew, the
+        // earlier ones when the person goes back to them.
+        internal void Restore(IEnumerable<Uri> sources)
+        {
+            foreach (Uri source in sources)
+            {
+                _journal.Push((source, null));
+            }
+            Navigate(_journal.Pop().Source);
         }
 
         private void Show(PhoneApplicationPage page)
@@ -144,6 +162,9 @@ namespace Microsoft.Phone.Shell
 
         public IdleDetectionMode UserIdleDetectionMode { get; set; }
 
+        // Kept by the phone when it unloads the app and handed to the app it makes again.
+        public IDictionary<string, object> State { get; internal set; } = new Dictionary<string, object>();
+
         public event EventHandler<LaunchingEventArgs> Launching;
 
         public event EventHandler<ClosingEventArgs> Closing;
@@ -194,6 +215,17 @@ namespace Microsoft.Phone.Tasks
     // The app is left for the phone's contact list; the person picks at the console.
     public class PhoneNumberChooserTask
     {
+        // The tasks made in the running app: after an unload the pick goes to those made anew.
+        private static readonly List<PhoneNumberChooserTask> _made = new List<PhoneNumberChooserTask>();
+
+        private readonly Application _app = Application.Current;
+
+        public PhoneNumberChooserTask()
+        {
+            _made.RemoveAll(t => t._app != _app);
+            _made.Add(this);
+        }
+
         public event EventHandler<PhoneNumberResult> Completed;
 
         public void Show()
@@ -204,7 +236,13 @@ namespace Microsoft.Phone.Tasks
                 string[] words = WindowsPhone.Phone.Current.Ask("PhoneNumberChooser: pick NUMBER NAME, or back", "pick", "back").Split(' ', 3);
                 result.PhoneNumber = words.ElementAtOrDefault(1);
                 result.DisplayName = words.ElementAtOrDefault(2);
-            }, () => Completed?.Invoke(this, result));
+            }, () =>
+            {
+                foreach (PhoneNumberChooserTask task in _app == Application.Current ? [this] : _made.Where(t => t._app == Application.Current).ToList())
+                {
+                    task.Completed?.Invoke(task, result);
+                }
+            });
         }
     }
 

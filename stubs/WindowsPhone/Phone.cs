@@ -14,7 +14,7 @@ namespace WindowsPhone
 {
     public class Phone
     {
-        private readonly Application _app;
+        private Application _app;
         private readonly TextReader _input;
         private readonly TextWriter _output;
 
@@ -23,6 +23,9 @@ namespace WindowsPhone
 
         // The context menu that the last hold opened.
         private ContextMenu _menu;
+
+        // Set by the unload command: from then on the phone unloads the app each time it is left.
+        private bool _unload;
 
         private Phone(Application app, TextReader input, TextWriter output)
         {
@@ -81,8 +84,21 @@ namespace WindowsPhone
             {
                 Service.RaiseDeactivated();
                 whileAway?.Invoke();
-                Service.RaiseActivated();
-                Frame.Page.NavigatedTo();
+                if (_unload)
+                {
+                    // Only the pages' addresses and the service's State outlive the app.
+                    List<Uri> sources = Frame.Sources.ToList();
+                    IDictionary<string, object> state = Service.State;
+                    _app = (Application)Activator.CreateInstance(_app.GetType());
+                    Service.State = new Dictionary<string, object>(state);
+                    Service.RaiseActivated();
+                    Frame.Restore(sources);
+                }
+                else
+                {
+                    Service.RaiseActivated();
+                    Frame.Page.NavigatedTo();
+                }
                 onBack?.Invoke();
             });
         }
@@ -151,6 +167,10 @@ namespace WindowsPhone
                 else if (command == "away")
                 {
                     Leave(null, null);
+                }
+                else if (command == "unload")
+                {
+                    _unload = true;
                 }
                 else
                 {

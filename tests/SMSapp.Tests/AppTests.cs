@@ -90,6 +90,9 @@ namespace SMSapp.Tests
             Assert.Contains("编辑短信\nTextBoxTitle: B\nTextBoxMessage: B text\n", output);
             Assert.Contains("MessageBox: 更新的短信已保存. [OK]\n", output);
             Assert.Equal(MainScreen("A | A text", "B | changed", "C | C text"), Run(""));
+            // The phone unloads the app while the edit page is open.
+            output = Run("unload\nhold 1\ntap 编辑\naway\ntype TextBoxMessage again\ntap 保存\nok");
+            Assert.Equal(MainScreen("A | again", "B | changed", "C | C text"), Last(output));
         }
 
         [Fact]
@@ -120,6 +123,8 @@ namespace SMSapp.Tests
             Save("A", "B");
             string output = Run("tap 2\npick 5551234 Alice\ntap 2");
             Assert.Contains("> pick 5551234 Alice\nSMS to 5551234: B text\n" + MainScreen("A | A text", "B | B text") + "> tap 2\nPhoneNumberChooser", output);
+            // The phone unloads the app while the chooser is open.
+            Assert.Contains("> pick 5551234 Alice\nSMS to 5551234: A text\n", Run("unload\ntap 1\npick 5551234 Alice"));
         }
 
         [Fact]
