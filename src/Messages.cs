@@ -43,7 +43,7 @@ namespace SMSapp
         public static Messages Load()
         {
             IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
-            Messages bookmarks;
+            Messages messages;
 
             if (isoStore.FileExists(Filename))
             {
@@ -52,15 +52,15 @@ namespace SMSapp
                     var deserializer = new XmlSerializer(typeof(Messages));
 
                     // The as cast yields null if the deserialized root is not a Messages.
-                    bookmarks = deserializer.Deserialize(isoStream) as Messages;
+                    messages = deserializer.Deserialize(isoStream) as Messages;
                 }
             }
             else
             {
-                bookmarks = new Messages();
+                messages = new Messages();
             }
 
-            return bookmarks;
+            return messages;
         }
     }
 }
