@@ -25,12 +25,12 @@ namespace SMSapp
         public PhoneApplicationFrame RootFrame { get; private set; }
 
         /// <summary>
-        /// 公共收藏的FeedItem对象
+        /// 公共收藏的MessageDataType对象
         /// </summary>
         public ObservableCollection<MessageDataType> MessageDataCollection { get; set; } 
 
         /// <summary>
-        /// 一个表示是否添加一个feeditem
+        /// 一个表示是否添加一个MessageDataType
         /// </summary>
         public bool AddNewMessage { get; set; }
 
@@ -40,7 +40,7 @@ namespace SMSapp
         public int UpdateMessageDataIndex { get; set; }
 
         /// <summary>
-        /// 当前的FeedItem对象
+        /// 当前的MessageDataType对象
         /// </summary>
         public MessageDataType CurrentMessage { get; set; } 
 

@@ -44,7 +44,7 @@ namespace SMSapp
         }
 
         //添加或更新事件
-        private void AddOrUpdateFeedData()
+        private void AddOrUpdateMessageData()
         {
             //应用程序上下文
             App app = Application.Current as App;
@@ -92,7 +92,7 @@ namespace SMSapp
         private void AppBarButtonSaveClick(object sender, EventArgs e)
         {
             //更新集合
-            AddOrUpdateFeedData();
+            AddOrUpdateMessageData();
 
             // GoBack can throw InvalidOperationException when the button is pressed again during
             // navigation; it is ignored so the save already made stands.
@@ -112,7 +112,7 @@ namespace SMSapp
         protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
         {
             // Saves before the base call, so leaving with the back key also keeps the edits.
-            AddOrUpdateFeedData();
+            AddOrUpdateMessageData();
             base.OnBackKeyPress(e);
         }
 

@@ -38,7 +38,7 @@ namespace SMSapp
         /// </summary>
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
-            // 检索创建一个visble FeedItem对象的集合实例
+            // 检索创建一个visble MessageDataType对象的集合实例
             App app = Application.Current as App;
             if (app == null)
             {
@@ -62,7 +62,7 @@ namespace SMSapp
 
         #region 应用程序栏按钮和菜单事件
 
-        //添加Feed按钮事件
+        //添加短信按钮事件
         private void AppBarAddClick(object sender, EventArgs e)
         {
             App app = Application.Current as App;
@@ -201,21 +201,21 @@ namespace SMSapp
             }
 
             //拥有该项选择对象中的应用程序的上下文
-            Guid selectedFeedItemId = messageData.Id;
+            Guid selectedMessageId = messageData.Id;
             //确保集合中有数据
             if (app.MessageDataCollection.Count > 0)
             {
                 //获得id和使用它填充app.CurrentMessage
-                foreach (var feedItem in from feedItem in app.MessageDataCollection
-                                         where feedItem.Id.Equals(selectedFeedItemId)
-                                         select feedItem)
+                foreach (var messageItem in from messageItem in app.MessageDataCollection
+                                            where messageItem.Id.Equals(selectedMessageId)
+                                            select messageItem)
                 {
                     //记录当前项目及其在集合中的下标
-                    app.CurrentMessage = feedItem;
+                    app.CurrentMessage = messageItem;
                     app.AddNewMessage = false;
                     // Edit saves back to this index and Delete removes at it, so it must match the
                     // item held.
-                    app.UpdateMessageDataIndex = app.MessageDataCollection.IndexOf(feedItem);
+                    app.UpdateMessageDataIndex = app.MessageDataCollection.IndexOf(messageItem);
                     break;
                 }
             }

@@ -8,7 +8,7 @@ namespace SMSapp
     public class MessageDataType
     {
         public Guid Id { get; set; } //GUID element for holding a unique id number
-        public string Title { get; set; } //holds the FeedItem's Title text
-        public string Message { get; set; } //holds the FeedItem's Description text 
+        public string Title { get; set; } //holds the template's Title text
+        public string Message { get; set; } //holds the template's Message text
     }
 }
