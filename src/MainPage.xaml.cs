@@ -180,15 +180,15 @@ namespace SMSapp
         private void ListItemHold(object sender, Microsoft.Phone.Controls.GestureEventArgs e)
         {
             // 结构FrameworkElement来关联当前上下文菜单到多个项目
-            StackPanel stackPanelRequest = sender as StackPanel;
+            StackPanel stackPanel = sender as StackPanel;
             // Hold records which item the context menu acts on; Edit and Delete rely on the state
             // it sets.
-            if (stackPanelRequest == null)
+            if (stackPanel == null)
             {
                 return;
             }
 
-            MessageDataType messageData = stackPanelRequest.DataContext as MessageDataType;
+            MessageDataType messageData = stackPanel.DataContext as MessageDataType;
             if (messageData == null)
             {
                 return;
