@@ -73,12 +73,7 @@ namespace Microsoft.Phone.Controls
                 throw new InvalidOperationException("No page to go back to.");
             }
             _journal.Pop();
-            if (Page == null)
-            {
-                Navigate(_journal.Pop().Source);
-                return;
-            }
-            Show(Page);
+            ShowTop();
         }
 
         // The frame of an app made again after an unload: the current page is made anew, the
@@ -89,7 +84,18 @@ namespace Microsoft.Phone.Controls
             {
                 _journal.Push((source, null));
             }
-            Navigate(_journal.Pop().Source);
+            ShowTop();
+        }
+
+        // Shows the page on top, made again from its address when an unload left only that.
+        private void ShowTop()
+        {
+            if (Page == null)
+            {
+                Navigate(_journal.Pop().Source);
+                return;
+            }
+            Show(Page);
         }
 
         private void Show(PhoneApplicationPage page)
